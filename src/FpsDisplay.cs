@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class FpsDisplay : MonoBehaviour
+{
+    int frameCount;
+    float prevTime;
+    float fps;
+
+    void Start()
+    {
+        frameCount = 0;
+        prevTime = 0.0f;
+    }
+
+    void Awake()
+    {
+        // -1 lets the platform default frame rate apply.
+        Application.targetFrameRate = -1;
+    }
+	void Update()
+	{
+		++frameCount;
+		float time = Time.realtimeSinceStartup - prevTime;
+	}
+}
