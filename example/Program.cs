@@ -79,6 +79,8 @@ public static class Program
         GameObject death = Place(new GameObject("Death") { tag = "Death_01" }, new Vector3(6, -10, 0), new Vector3(100, 1, 1));
         death.AddComponent<Collider>();
 
+        new GameObject("Fps").AddComponent<FpsDisplay>();
+
         GameObject power = new GameObject("Power");
         power.AddComponent<Text>();
         power.AddComponent<PowerCnt>().PowerCnt_object = power;
@@ -93,7 +95,7 @@ public static class Program
 
     /// <summary>
     /// What the scene shows: its name and, in Prot, the player, the power text, each section's y and
-    /// the y of the field's vertices at its right end.
+    /// the y of the field's vertices at its right end, then the label drawn in the last frame.
     /// </summary>
     public static string Show()
     {
@@ -105,6 +107,6 @@ public static class Program
         return $"Prot position {player.transform.position} velocity {player.GetComponent<Rigidbody>().velocity} {colour}"
             + $" | {GameObject.Find("Power").GetComponent<Text>().text}"
             + $" | sections {string.Join(" ", Sections.Select(s => s.transform.position.y.ToString("F2")))}"
-            + $" | field end {vertices[^2].y:F2} {vertices[^1].y:F2}";
+            + $" | field end {vertices[^2].y:F2} {vertices[^1].y:F2} | FPS {GUILayout.Drawn}";
     }
 }

@@ -21,5 +21,16 @@ public class FpsDisplay : MonoBehaviour
 	{
 		++frameCount;
 		float time = Time.realtimeSinceStartup - prevTime;
+		if (time >= 0.5f)
+		{
+			fps = frameCount / time;
+			frameCount = 0;
+			prevTime = Time.realtimeSinceStartup;
+		}
+	}
+
+	void OnGUI()
+	{
+		GUILayout.Label(fps.ToString("F1"));
 	}
 }

@@ -147,4 +147,17 @@ public class GameTests
         Application.quitting -= onQuit;
         Assert.True(quit);
     }
+
+    [Fact]
+    public void FpsDisplayShowsTheFrameRateOfTheLastHalfSecond()
+    {
+        Load("Prot");
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 1.2)
+        {
+            Run(1);
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.InRange(float.Parse(GUILayout.Drawn), 10.0f, 110.0f);
+    }
 }

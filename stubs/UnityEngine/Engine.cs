@@ -61,6 +61,16 @@ namespace UnityEngine
         }
     }
 
+    public static class GUILayout
+    {
+        /// <summary>
+        /// The labels drawn in the last frame, one space apart.
+        /// </summary>
+        public static string Drawn = "";
+
+        public static void Label(string text) => Drawn = Drawn.Length == 0 ? text : Drawn + " " + text;
+    }
+
     /// <summary>
     /// The engine's own part: scenes registered by name with the code that builds them, and the frame.
     /// </summary>
@@ -93,6 +103,11 @@ namespace UnityEngine
             foreach (Component component in Components())
             {
                 Call(component, "Update");
+            }
+            GUILayout.Drawn = "";
+            foreach (Component component in Components())
+            {
+                Call(component, "OnGUI");
             }
             if (pendingScene == null) return;
 
