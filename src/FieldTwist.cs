@@ -121,13 +121,14 @@ public class FieldTwist : MonoBehaviour
             {
                 if (positionRate > 1.0f) positionRate = 1.0f;
 
-                // Scale is 0.998 at the band middle and about 1.0 at both ends, slightly narrowing
-                // y and z there.
+                // Over a whole charge, scale is about 0.998 at the band middle and 1.0 at both ends,
+                // slightly narrowing y and z there; this frame takes its share of it.
                 float scale = 0.5f - positionRate;
                 if (scale < 0.0f) scale = -scale;
                 scale /= 0.5f;
                 scale *= 0.0019999743f;
                 scale += 0.998f;
+                scale = 1.0f - (1.0f - scale) * deltaAngle / 180;
 
                 Quaternion rot = Quaternion.Euler(axis * positionRate * deltaAngle);
 

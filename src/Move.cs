@@ -135,9 +135,8 @@ public class Move : MonoBehaviour
 
 			dir.Normalize();
 
-			// Multiplying by DeltaTime makes jump speed depend on frame rate: 3200 at 60 fps gives
-			// about 53.
-			rb.velocity = dir * JUMP_SPEED * DeltaTime;
+			// JUMP_SPEED is set for one frame at 60 fps: 3200 gives about 53 at any frame rate.
+			rb.velocity = dir * (JUMP_SPEED / 60.0f);
 			
 			if (!IsJump)
 			{

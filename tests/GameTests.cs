@@ -102,6 +102,13 @@ public class GameTests
         Assert.Equal(4.0f, Body.drag);
         Run(46);
         Assert.Equal(0.0f, Body.drag);
+
+        Time.deltaTime = 1.0f / 30.0f;
+        Run(1, KeyCode.J);
+        Run(31);
+        Run(1, KeyCode.Space);
+        Time.deltaTime = 1.0f / 60.0f;
+        Assert.Equal(53.333f, Body.velocity.y, 2);
     }
 
     [Fact]

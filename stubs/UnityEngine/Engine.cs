@@ -27,9 +27,9 @@ namespace UnityEngine
         private static readonly Stopwatch clock = Stopwatch.StartNew();
 
         /// <summary>
-        /// Fixed, so that runs repeat exactly.
+        /// Fixed, so that runs repeat exactly; a test may set another frame rate.
         /// </summary>
-        public static float deltaTime => 1.0f / 60.0f;
+        public static float deltaTime { get; set; } = 1.0f / 60.0f;
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
     }
 
