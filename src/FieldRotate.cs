@@ -35,7 +35,7 @@ public class FieldRotate : MonoBehaviour
         // Sections whose pivot edge lies left of the charge point are not flipped.
         if (Pos_X > Start_Pos_X) return;
         // Adds rather than sets, so two charges mid-flip queue a full 360 degrees.
-        Rot_Angle += 180.0f;
+        Rot_Angle += Twist.ANGLE;
     }
 
     private void OnEnable()
@@ -60,7 +60,7 @@ public class FieldRotate : MonoBehaviour
         if (Rot_Angle <= 0.0f) return;
 
         // Turns at 180 degrees per second, so one flip takes one second.
-        float deltaAngle = 180.0f * Time.deltaTime;
+        float deltaAngle = Twist.SPEED * Time.deltaTime;
         
         // Clamps the last step so the total turned is exactly the queued angle.
         if (deltaAngle > Rot_Angle)

@@ -37,7 +37,7 @@ public class FieldTwist : MonoBehaviour
     {
         center = centerX;
         // Restarts the sweep; a new charge replaces the center and discards any angle left.
-        angle = 180;
+        angle = Twist.ANGLE;
     }
 
     private void OnEnable()
@@ -87,7 +87,7 @@ public class FieldTwist : MonoBehaviour
     {
         if (angle <= 0.0f) return;
 
-        float deltaAngle = 180 * Time.deltaTime;
+        float deltaAngle = Twist.SPEED * Time.deltaTime;
 
 
         if (deltaAngle > angle)
@@ -128,7 +128,7 @@ public class FieldTwist : MonoBehaviour
                 scale /= 0.5f;
                 scale *= 0.0019999743f;
                 scale += 0.998f;
-                scale = 1.0f - (1.0f - scale) * deltaAngle / 180;
+                scale = 1.0f - (1.0f - scale) * deltaAngle / Twist.ANGLE;
 
                 Quaternion rot = Quaternion.Euler(axis * positionRate * deltaAngle);
 

@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Twist
 {
-    /// <summary>
-    /// These constants are unused; FieldTwist and FieldRotate hardcode 180.
-    /// </summary>
     public const float ANGLE = 180.0f;
     public const float TIME = 1.0f;
     public const float SPEED = 180.0f;
