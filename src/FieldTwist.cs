@@ -65,21 +65,6 @@ public class FieldTwist : MonoBehaviour
         newVerts = new Vector3[originalVerts.Length];
         // Buffers are sized from Start's mesh, so the vertex count must not change afterwards.
         newNormals = new Vector3[originalNormals.Length];
-
-        float prevX = 0.0f;
-
-        for (int i = 0; i < originalVerts.Length; i++)
-        {
-            if (originalVerts[i].x < prevX)
-            {
-                prevX = originalVerts[i].x;
-            }
-
-            if (originalVerts[i].x > prevX)
-            {
-                Vector3 value = originalVerts[i];
-            }
-        }
     }
 
     // Update is called once per frame
