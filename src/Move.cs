@@ -97,7 +97,7 @@ public class Move : MonoBehaviour
 				re.material.color = Color.red; // プレイヤが赤くなる
                 // Charge_Time is 0 here, so this freezes the player without gravity for one
                 // second.
-                Charge_Time++; // Chargeの時間を＋１
+                Charge_Time += CHARGE_TIME; // Chargeの時間を＋１
 				IsMovement = true;
 			}
 		}
